@@ -34,7 +34,7 @@ public partial class RMScript : RandomMap
       for (int i = 0; i < desiredWaterCount; i++)
       {
          Area waterArea = new Area(waterName + i);
-         waterArea.SetSize((float)minFraction, (float)maxFraction);
+         waterArea.SetSize(minFraction, maxFraction);
 
          // Force any terrain to this via land type constraints and desired height.
          waterArea.SetWaterType(waterTypeName);
@@ -45,7 +45,7 @@ public partial class RMScript : RandomMap
          waterArea.SetMaxBlobDistance(maxBlobDistance);
          if (xLocFraction >= 0.0f && zLocFraction >= 0.0f)
          {
-            waterArea.SetLocation((float)xLocFraction, (float)zLocFraction);
+            waterArea.SetLocation(xLocFraction, zLocFraction);
          }
          waterArea.SetCoherence(coherence);
          waterArea.SetSmoothDistance(smoothDistance);
@@ -166,8 +166,8 @@ public partial class RMScript : RandomMap
       for (int i = 0; i < desiredIslandCount; i++)
       {
          Area islandArea = new Area(islandName + i);
-         islandArea.SetSize((float)minFraction, (float)maxFraction);
-         islandArea.SetBaseHeight((float)baseHeight);
+         islandArea.SetSize(minFraction, maxFraction);
+         islandArea.SetBaseHeight(baseHeight);
          islandArea.SetMix(mixName);
          if (xLocFraction >= 0.0f && zLocFraction >= 0.0f)
          {
