@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 public partial class RMScript : RandomMap
 {
@@ -302,7 +300,7 @@ public partial class RMScript : RandomMap
       string scenarioName = VariableGet("scenarioFile", "");
       // Without a scenario name nothing can be initialized, so generation stops here with only the
       // failure status set.
-      if (System.String.IsNullOrEmpty(scenarioName))
+      if (string.IsNullOrEmpty(scenarioName))
       {
          SetStatusText("Failed to load. Invalid scenarioFile.", 1.0f);
          return;
