@@ -231,8 +231,7 @@ public partial class RMScript : RandomMap
    /// </summary>
    private void createOasis(List<Constraint> forestConstraints, string oasisName, float forestFraction, float waterFraction, string forestType, string waterType, float xLocFraction, float zLocFraction)
    {
-      List<Constraint> constraints = new List<Constraint>();
-      createWaterType(constraints, oasisName + " Water", 1, waterFraction, waterFraction, waterType, -2.0f, 3, 5, 10.0f, 30.0f, 0.5f, 25, xLocFraction, zLocFraction);
+      createWaterType(new List<Constraint>(), oasisName + " Water", 1, waterFraction, waterFraction, waterType, -2.0f, 3, 5, 10.0f, 30.0f, 0.5f, 25, xLocFraction, zLocFraction);
       createForest(forestConstraints, oasisName + " Forest", 1, forestFraction, forestFraction, forestType, 0.25f, 0.5f, 0.0f, 1, 1, 5.0f, 20.0f, 0.8f, 4, xLocFraction, zLocFraction, true, 4.0f, true);
    }
 
