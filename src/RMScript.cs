@@ -160,7 +160,7 @@ public partial class RMScript : RandomMap
       int noiseOctaves, float noisePersistence, float noiseVariation, float noiseBias, float xLocFraction, float zLocFraction,
       List<InfluencePoint> influencePoints, List<InfluenceSegment> influenceSegments, buildTerrainSettings buildSettings)
    {
-      int iterationCount = 0;
+      int failuresInARow = 0;
       for (int i = 0; i < desiredIslandCount; i++)
       {
          Area islandArea = new Area(islandName + i);
@@ -210,14 +210,14 @@ public partial class RMScript : RandomMap
          {
             if (islandArea.Build() == false)
             {
-               iterationCount++;
-               if (iterationCount < 5)
+               failuresInARow++;
+               if (failuresInARow < 5)
                   continue;
                break;
             }
             else
             {
-               iterationCount = 0;
+               failuresInARow = 0;
             }
          }
       }
